@@ -68,13 +68,6 @@ public class HandManager : MonoBehaviour
         yield return null;
         for (int s = 0; s < 16; s++)
         {
-            if (hand[s] == cards[s])
-            {
-                hand[s] = null;
-            }
-        }
-        for (int s = 0; s < 16; s++)
-        {
             int to = (s + 4) % 16;
             if (cards[s] != null)
             {
