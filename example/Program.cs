@@ -70,8 +70,9 @@ public static class Program
         }
         foreach (char key in line)
         {
+            // Slot buttons are only there in the game.
             int slot = Keys.IndexOf(key);
-            if (slot >= 0)
+            if (slot >= 0 && Scenes.slotButtons[slot] != null)
             {
                 Scenes.slotButtons[slot].enabled = true;
                 pressed.Add(Scenes.slotButtons[slot]);
