@@ -4,10 +4,12 @@ using UnityEngine;
 
 public class CamBehaviour : MonoBehaviour
 {
+    Vector3 restPos;
+
     // Start is called before the first frame update
     void Start()
     {
-        
+        restPos = transform.position;
     }
 
     // Update is called once per frame
@@ -22,11 +24,11 @@ public class CamBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Jitters the camera around where it stood when the shake began, then restores that position.
+    /// Jitters the camera around its resting position, then restores it, so shakes that overlap leave it in place.
     /// </summary>
     IEnumerator CameraShake(float shakeAmount)
     {
-        Vector3 originalPos = transform.position;
+        Vector3 originalPos = restPos;
         float duration = 1;
         while (duration > 0f)
         {
