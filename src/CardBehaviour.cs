@@ -453,11 +453,11 @@ public class CardBehaviour : MonoBehaviour
             yield return null;
         }
 
-        // Eases back from the top to the start position; the next line pins it exactly.
+        // Eases back from the bottom to the start position; the next line pins it exactly.
         while (duration <= 1f)
         {
             duration += Time.deltaTime * speed;
-            transform.position = Vector3.Lerp(upPos, currentPos, duration);
+            transform.position = Vector3.Lerp(downPos, currentPos, duration);
             yield return null;
 
         }
@@ -506,11 +506,11 @@ public class CardBehaviour : MonoBehaviour
             yield return null;
         }
 
-        // Returns from the left offset; equality holds once t reaches 1.
+        // Returns from the right offset; equality holds once t reaches 1.
         while (transform.position != currentPos)
         {
             duration += Time.deltaTime * speed;
-            transform.position = Vector3.Lerp(LeftPos, currentPos, duration);
+            transform.position = Vector3.Lerp(RightPos, currentPos, duration);
             yield return null;
         }
 
