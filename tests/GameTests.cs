@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, through the scenes as the example builds them, pressing the buttons that the
-/// keys press; then the rules that the jobs rest on.
+/// One test for each thing the game does, through the scenes as the example builds them, pressing
+/// the buttons that the keys press; then the rules that those rest on.
 /// </summary>
 public class GameTests
 {
@@ -297,7 +297,7 @@ public class GameTests
     }
 
     [Fact]
-    public void CallsForASceneOrACallerToMake()
+    public void CameraShakeFeedbackFadesTimedCooldownAndWinScreen()
     {
         Game();
         CamBehaviour cam = curse.cam;
