@@ -24,7 +24,8 @@ public class CamBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Jitters the camera around its resting position, then restores it, so shakes that overlap leave it in place.
+    /// Jitters the camera around its resting position, then restores it, so shakes that overlap
+    /// leave it in place.
     /// </summary>
     IEnumerator CameraShake(float shakeAmount)
     {
